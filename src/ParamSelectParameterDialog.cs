@@ -271,10 +271,14 @@ namespace ATV12OperatePanel
                 return;
             }
 
-            // Only a two-element array sets the lists; these are read through "as List<string>",
+            // A two- or three-element array sets the lists, a third element naming the device model
+            // group whose parameters are greyed too; the lists are read through "as List<string>",
             // so any other list type leaves the field null.
             switch (userData.Length)
             {
+                case 3:
+                    this.groupSupported = userData[2] as string;
+                    goto case 2;
                 case 2: 
                     {
                         this.supportedParameters = userData[0] as List<string>;
@@ -303,6 +307,8 @@ namespace ATV12OperatePanel
                     tvpsNode.TextColor = this._selectedNodeColor;
                 }
             }
+            this.UpdateExistingParameterList();
+            this.UpdateSelectedNodesColor();
             if (this.tVParameter.Nodes.Count > 0)
             {
                 // Selecting the first node triggers AfterSelect, which decides whether Add starts
@@ -467,6 +473,7 @@ namespace ATV12OperatePanel
                     parameters = this.provider.GetModel(deviceModelName).GetGroup(this.MonitoringGroup).GetParameters() as List<IParameter>;
                     foreach (var param in parameters)
                     {
+                        this.existingMonitoringParamList.Add(param);
                     }
                 }
 
@@ -491,6 +498,7 @@ namespace ATV12OperatePanel
                     parameters = this.provider.GetModel(deviceModelName).GetGroup(this.SettingGroup).GetParameters() as List<IParameter>;
                     foreach (var param in parameters)
                     {
+                        this.existingSettingParamList.Add(param);
                     }
                 }
 
