@@ -42,15 +42,12 @@ namespace Syncfusion.Windows.Forms.Tools
 
     public class StyleNamePair
     {
+        /// <summary>
+        /// Names a base style; the stand-in draws every node with TreeView's own style.
+        /// </summary>
         public StyleNamePair(string name, TreeNodeAdvStyleInfo style)
         {
-            this.Name = name;
-            this.Style = style;
         }
-
-        public string Name { get; }
-
-        public TreeNodeAdvStyleInfo Style { get; }
     }
 
     /// <summary>
@@ -150,11 +147,6 @@ namespace Syncfusion.Windows.Forms.Tools
         /// </summary>
         public BrushInfo InactiveSelectedNodeBackground
         {
-            get
-            {
-                return this.inactiveSelectedNodeBackground;
-            }
-
             set
             {
                 this.inactiveSelectedNodeBackground = value;
