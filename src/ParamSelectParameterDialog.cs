@@ -85,10 +85,10 @@ namespace ATV12OperatePanel
         {
             try
             {
-                if (this.tVParameter.SelectedNode != null)
+                if (this.tVParameter.SelectedNode != null && this.btnAddOrSelect.Enabled)
                 {
-                    // Double-click reuses the Add path, so it also validates and closes the
-                    // dialog.
+                    // Double-click reuses the Add path when Add is enabled, so it also validates
+                    // and closes the dialog.
                     this.OnButtonClick(this.btnAddOrSelect, EventArgs.Empty);
                 }
             }

@@ -88,6 +88,14 @@ namespace ATV12OperatePanel.Tests
             Raise(this.Tree, "OnDoubleClick", EventArgs.Empty);
 
             this.AssertClosedWith(new List<string> { "DEC" }, "OK");
+
+            this.Open(new List<string> { "ACC", "DEC" }, new List<string> { "DEC" });
+            this.Tree.SelectedNode = this.Tree.Nodes[1];
+
+            Raise(this.Tree, "OnDoubleClick", EventArgs.Empty);
+
+            Assert.False(this.form.IsDisposed);
+            Assert.Null(this.dialog.Result[0]);
         }
 
         [Fact]
