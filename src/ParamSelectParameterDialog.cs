@@ -87,8 +87,8 @@ namespace ATV12OperatePanel
             {
                 if (this.tVParameter.SelectedNode != null && this.btnAddOrSelect.Enabled)
                 {
-                    // Double-click reuses the Add path when Add is enabled, so it also validates
-                    // and closes the dialog.
+                    // Double-click reuses the Add path, so it also validates and closes the
+                    // dialog.
                     this.OnButtonClick(this.btnAddOrSelect, EventArgs.Empty);
                 }
             }
