@@ -26,7 +26,7 @@ namespace ATV12OperatePanel
         /// Grey text marks a parameter that is already in use; AfterSelect compares against this
         /// exact colour, so changing it here changes which nodes can be added.
         /// </summary>
-        private readonly Color _selectedNodeColor = Color.Gray;
+        private readonly Color _existingNodeColor = Color.Gray;
         private IContainer components;
         private Label label1;
         private TextBox tbSearch;
@@ -71,7 +71,7 @@ namespace ATV12OperatePanel
         {
             // Enables Add only when the focused node is not greyed; other nodes in a
             // multi-selection are not checked, so greyed names can still be returned alongside it.
-            if (this.tVParameter.SelectedNodes.Count > 0 && this.tVParameter.SelectedNode.TextColor != this._selectedNodeColor)
+            if (this.tVParameter.SelectedNodes.Count > 0 && this.tVParameter.SelectedNode.TextColor != this._existingNodeColor)
             {
                 this.btnAddOrSelect.Enabled = true;
             }
@@ -304,11 +304,11 @@ namespace ATV12OperatePanel
                 // Names already in use are still listed but greyed, and the match must be exact.
                 if (this.currentParameters.Contains(name))
                 {
-                    tvpsNode.TextColor = this._selectedNodeColor;
+                    tvpsNode.TextColor = this._existingNodeColor;
                 }
             }
             this.UpdateExistingParameterList();
-            this.UpdateSelectedNodesColor();
+            this.UpdateExistingNodesColor();
             if (this.tVParameter.Nodes.Count > 0)
             {
                 // Selecting the first node triggers AfterSelect, which decides whether Add starts
@@ -512,7 +512,7 @@ namespace ATV12OperatePanel
             }
         }
 
-        internal void UpdateSelectedNodesColor()
+        internal void UpdateExistingNodesColor()
         {
             string[] listItem;
             if (this.groupSupported == this.MonitoringGroup)
@@ -524,7 +524,7 @@ namespace ATV12OperatePanel
                     listItem = node.Text.Split(':');
                     if (this.existingMonitoringParamsID.Contains(listItem[0]))
                     {
-                        node.TextColor = this._selectedNodeColor;
+                        node.TextColor = this._existingNodeColor;
                     }
                 }
             }
@@ -535,7 +535,7 @@ namespace ATV12OperatePanel
                     listItem = node.Text.Split(':');
                     if (this.existingSettingParamsID.Contains(listItem[0]))
                     {
-                        node.TextColor = this._selectedNodeColor;
+                        node.TextColor = this._existingNodeColor;
                     }
                 }
             }
