@@ -37,7 +37,7 @@ namespace ATV12OperatePanel
         private PSTreeViewAdvn tVParameter;
         private IList<IParameter> supportedParamList;
         private bool searchTextChanged;
-        private int searchParameterCount;
+        private int searchNodeIndex;
         private const string MODEL_PATH = "{0}#DEV#Drive#DeviceModule.CD.ParameterModel";
         private const string deviceModelName = "DeviceParameters";
         private string MonitoringGroup = "OperateMonitoringParameters";
@@ -143,15 +143,15 @@ namespace ATV12OperatePanel
             // both branches reset identically.
             if (this.searchTextChanged && this.searchNodeList.Count > 0)
             {
-                if (this.searchParameterCount - 1 < 0)
+                if (this.searchNodeIndex - 1 < 0)
                 {
-                    this.searchParameterCount = 0;
+                    this.searchNodeIndex = 0;
 
                     this.searchNodeList.Clear();
                 }
                 else
                 {
-                    this.searchParameterCount = 0;
+                    this.searchNodeIndex = 0;
 
                     this.searchNodeList.Clear();
                 }
@@ -159,7 +159,7 @@ namespace ATV12OperatePanel
 
             // First Find after the text changes builds the match list, shows the first match and
             // turns the box red when nothing matches.
-            if (this.searchParameterCount == 0 && this.searchTextChanged)
+            if (this.searchNodeIndex == 0 && this.searchTextChanged)
             {
                 if (this.searchNodeList.Count == 0)
                 {
@@ -169,14 +169,14 @@ namespace ATV12OperatePanel
                     {
                         this.tbSearch.ForeColor = Color.Black;
 
-                        this.searchNodeList[this.searchParameterCount].TreeView.SelectedNode = this.searchNodeList[this.searchParameterCount];
+                        this.searchNodeList[this.searchNodeIndex].TreeView.SelectedNode = this.searchNodeList[this.searchNodeIndex];
 
-                        this.searchNodeList[this.searchParameterCount].TreeView.ActiveNode = this.searchNodeList[this.searchParameterCount];
+                        this.searchNodeList[this.searchNodeIndex].TreeView.ActiveNode = this.searchNodeList[this.searchNodeIndex];
 
-                        _ExpandCurrentNode(this.searchNodeList[this.searchParameterCount]);
+                        _ExpandCurrentNode(this.searchNodeList[this.searchNodeIndex]);
 
-                        this.searchNodeList[this.searchParameterCount].TreeView.EnsureVisible(
-                            this.searchNodeList[this.searchParameterCount].TreeView.ActiveNode);
+                        this.searchNodeList[this.searchNodeIndex].TreeView.EnsureVisible(
+                            this.searchNodeList[this.searchNodeIndex].TreeView.ActiveNode);
                     }
                     else
                     {
@@ -186,29 +186,29 @@ namespace ATV12OperatePanel
 
                 this.searchTextChanged = false;
 
-                this.searchParameterCount = 0;
+                this.searchNodeIndex = 0;
             }
             else if (this.searchNodeList.Count > 0)
             {
-                this.searchNodeList[this.searchParameterCount].TreeView.SelectedNode = this.searchNodeList[this.searchParameterCount];
+                this.searchNodeList[this.searchNodeIndex].TreeView.SelectedNode = this.searchNodeList[this.searchNodeIndex];
 
-                this.searchNodeList[this.searchParameterCount].TreeView.ActiveNode = this.searchNodeList[this.searchParameterCount];
+                this.searchNodeList[this.searchNodeIndex].TreeView.ActiveNode = this.searchNodeList[this.searchNodeIndex];
 
-                _ExpandCurrentNode(this.searchNodeList[this.searchParameterCount]);
+                _ExpandCurrentNode(this.searchNodeList[this.searchNodeIndex]);
 
-                this.searchNodeList[this.searchParameterCount].TreeView.EnsureVisible(
-                    this.searchNodeList[this.searchParameterCount].TreeView.ActiveNode);
+                this.searchNodeList[this.searchNodeIndex].TreeView.EnsureVisible(
+                    this.searchNodeList[this.searchNodeIndex].TreeView.ActiveNode);
             }
 
             // Advance the index and wrap to 0 after the last match; with 3 matches, Find presses
             // show matches 0, 1, 2, 0, and so on.
-            if (this.searchNodeList.Count - 1 > this.searchParameterCount)
+            if (this.searchNodeList.Count - 1 > this.searchNodeIndex)
             {
-                this.searchParameterCount++;
+                this.searchNodeIndex++;
             }
             else
             {
-                this.searchParameterCount = 0;
+                this.searchNodeIndex = 0;
             }
         }
 
