@@ -107,11 +107,10 @@ namespace ATV12OperatePanel
                 // Only top-level nodes are searched; SetUserData never adds child nodes.
                 if (node.Text != null)
                 {
-                    string ntext = node.Text;
                     // The Contains test already covers the case-insensitive equality test; an
                     // empty search text matches every node.
-                    if (ntext.Equals(this.tbSearch.Text, StringComparison.CurrentCultureIgnoreCase) ||
-                        ntext.ToLower().Contains(tbSearch.Text.ToLower()))
+                    if (node.Text.Equals(this.tbSearch.Text, StringComparison.CurrentCultureIgnoreCase) ||
+                        node.Text.ToLower().Contains(tbSearch.Text.ToLower()))
                     {
                         this.searchNodeList.Add(node);
                     }
@@ -138,7 +137,6 @@ namespace ATV12OperatePanel
 
         private void FindByText()
         {
-            TreeNodeAdvCollection treeNodes = this.tVParameter.Nodes;
             // New search text discards the previous match list and restarts at the first match;
             // both branches reset identically.
             if (this.searchTextChanged && this.searchNodeList.Count > 0)
@@ -163,7 +161,7 @@ namespace ATV12OperatePanel
             {
                 if (this.searchNodeList.Count == 0)
                 {
-                    this.FindNodes(treeNodes);
+                    this.FindNodes(this.tVParameter.Nodes);
 
                     if (this.searchNodeList.Count > 0)
                     {
@@ -320,8 +318,7 @@ namespace ATV12OperatePanel
             // visible after focus moves to a button.
             this.tVParameter.SelectionMode = TreeSelectionMode.MultiSelectAll;
             this.tVParameter.HideSelection = false;
-            BrushInfo highlightBrushInfo = new BrushInfo(SystemColors.Highlight);
-            this.tVParameter.InactiveSelectedNodeBackground = highlightBrushInfo;
+            this.tVParameter.InactiveSelectedNodeBackground = new BrushInfo(SystemColors.Highlight);
         }
 
         protected override void Dispose(bool disposing)
